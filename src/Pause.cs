@@ -5,48 +5,84 @@ namespace mightymeteors.Files
 {
     public class Pause
     {
-        private const float OFFSET       = 24;
+        private Rectangle pauseBackground;
+        private Button resume, controls, leave;
+        private Rectangle controlsBackground;
+        private Button back;
 
-        private readonly Rectangle field = new Rectangle(0, 0, Game1.GAME_WINDOW_WIDTH, Game1.GAME_WINDOW_HEIGHT);
+        public Rectangle PauseBackground { get { return pauseBackground; } }
+        public Button Resume { get { return resume; } }
+        public Button Controls { get { return controls; } }
+        public Button Leave { get { return leave; } }
+        public Rectangle ControlsBackground { get { return controlsBackground; } }
+        public Button Back { get { return back; } }
+        public bool ShowControls { get { return showControls; } }
 
-        private Rectangle sign;
+        /// <summary>
+        /// Buttons stack downward from this point in steps of 3 * OFFSET, 72 pixels, so resume,
+        /// controls and leave sit at y 276, 348 and 420.
+        /// </summary>
+        readonly float posX = 572;
+        readonly float posY = 276;
+        private const float OFFSET = 24;
 
-        private float posX;
-        private float posY;
-
-        public Button Resume { get; set; }
-
-        public Button Leave { get; set; }
+        //whether the controls section is on or off
+        private bool showControls = false;
 
         public void LoadContent()
         {
-            posX   = 570;
-            posY   = 325;
+            pauseBackground = new Rectangle(0, 0, 1400, 600);
+            resume = new Button(Game1.Instance.Textures.ResumeButton, new Vector2(posX, posY));
+            controls = new Button(Game1.Instance.Textures.ControlsButton, new Vector2(posX, posY + 3 * OFFSET));
+            leave = new Button(Game1.Instance.Textures.LeaveButton, new Vector2(posX, posY + 6 * OFFSET));
 
-            // The sign is placed 25 px left of and 74 px above the Resume button, at (545, 251).
-            sign   = new Rectangle((int)posX - 25, (int)posY - 24  - 50, (int)Game1.Instance.Textures.PauseSign.Width, (int)Game1.Instance.Textures.PauseSign.Height);
-
-            Resume = new Button(Game1.Instance.Textures.ResumeButton, new Vector2(posX, posY));
-            // Leave sits 96 px below Resume.
-            Leave  = new Button(Game1.Instance.Textures.LeaveButton, new Vector2(posX, posY + 96));
+            controlsBackground = new Rectangle(0, 0, 1400, 600);
+            // Back takes the same place as leave, which is fine because the two screens are never
+            // shown together.
+            back = new Button(Game1.Instance.Textures.BackButton, new Vector2(posX, posY + 6 * OFFSET));
         }
 
         /// <summary>
-        /// Both buttons must update every paused frame, or GetsActivated keeps its last value.
+        /// The shown page's buttons must update every paused frame, or GetsActivated keeps its
+        /// last value.
         /// </summary>
         public void Update()
         {
-            Resume.Update();
-            Leave.Update();
+            //on or off state
+            if(!showControls)
+            {
+                resume.Update();
+                controls.Update();
+                leave.Update();
+
+                if (controls.GetsActivated)
+                    showControls = true;
+            }
+            else
+            {
+                back.Update();
+
+                if (back.GetsActivated)
+                    showControls = false;
+            }
         }
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            spriteBatch.Draw(Game1.Instance.Textures.Field, field, Color.White);
-            spriteBatch.Draw(Game1.Instance.Textures.PauseSign, sign, Color.White);
-
-            Resume.Draw(spriteBatch);
-            Leave.Draw(spriteBatch);
+            if(showControls)
+            {
+                // The controls texture is drawn into the pause rectangle; both rectangles cover
+                // the whole 1400 by 600 screen.
+                spriteBatch.Draw(Game1.Instance.Textures.ControlsBackground, pauseBackground, Color.White);
+                back.Draw(spriteBatch);
+            }
+            else
+            {
+                spriteBatch.Draw(Game1.Instance.Textures.PauseBackground, pauseBackground, Color.White);
+                resume.Draw(spriteBatch);
+                controls.Draw(spriteBatch);
+                leave.Draw(spriteBatch);
+            }
         }
     }
 }

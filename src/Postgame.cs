@@ -1,65 +1,86 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using System.Linq;
 
 namespace mightymeteors.Files
 {
     public class Postgame
     {
-        private Rectangle field;
-        private Rectangle result;
+        Rectangle result;
+        Button backToMenu, playAgain;
+        float posX = 101, posY = 268;
+        float distance;
+        bool distanceDone;
 
+        float meteorsDestroyed;
+        bool meteorsDestroyedDone = false;
 
-        private float posX;
-        private float posY;
+        float totalPoints;
 
-        public Button PlayAgain
-        {
-            get; set;
-        }
-
-        public Button BackToMenu
-        {
-            get; set;
-        }
+        public Button BackToMenu { get { return backToMenu; } }
+        public Button PlayAgain { get { return playAgain; } }
 
         public void LoadContent()
         {
-            field   = new Rectangle(0, 0, Game1.GAME_WINDOW_WIDTH, Game1.GAME_WINDOW_HEIGHT);
-
-            posX   = 572;
-            posY   = 425;
-
-            // The result panel sits 25 px left of and 74 px above Play Again.
-            result = new Rectangle((int)posX - 25, (int)posY - 74, (int)Game1.Instance.Textures.Result.Width, (int)Game1.Instance.Textures.Result.Height);
-
-            PlayAgain  = new Button(Game1.Instance.Textures.PlayButton, new Vector2(posX, posY));
-            BackToMenu = new Button(Game1.Instance.Textures.BackToMenuButton, new Vector2(posX, posY + 72));
+            result = new Rectangle(0, 0, 1400, 600);
+            backToMenu = new Button(Game1.Instance.Textures.BackToMenuButton, new Vector2(posX, posY));
+            playAgain = new Button(Game1.Instance.Textures.PlayAgainButton, 
+                                    new Vector2(1400 - posX - Game1.Instance.Textures.PlayAgainButton.Width, posY));
         }
 
         public void Update()
         {
-            PlayAgain.Update();
-            BackToMenu.Update();
+            backToMenu.Update();
+            playAgain.Update();
+
+            // Each update adds 1/60 of the final distance, so the count up takes 60 updates, then
+            // clamps to the exact value.
+            this.distance += Game1.Instance.Objects.Player.DistanceTravalled / 60f;
+
+            if(this.distance >= Game1.Instance.Objects.Player.DistanceTravalled)
+            {
+                this.distance = Game1.Instance.Objects.Player.DistanceTravalled;
+                this.distanceDone = true;
+            }
+
+            // Meteors destroyed only start counting once the distance is done, and also take 60
+            // updates.
+            if (this.distanceDone)
+            {
+                this.meteorsDestroyed += Game1.Instance.Objects.Player.meteorsDestroyed / 60f;
+
+                if (this.meteorsDestroyed >= Game1.Instance.Objects.Player.meteorsDestroyed)
+                {
+                    this.meteorsDestroyed = Game1.Instance.Objects.Player.meteorsDestroyed;
+                    this.meteorsDestroyedDone = true;
+                }
+            }
+
+            if(this.distanceDone && this.meteorsDestroyedDone)
+            {
+                // The total is distance plus 5 points per meteor and counts up over 30 updates;
+                // for example 600 m and 12 meteors give 660, rising by 22 each update.
+                totalPoints += ((distance + meteorsDestroyed * 5 ) / 30);
+
+                if (totalPoints >= distance + meteorsDestroyed * 5)
+                    totalPoints = distance + meteorsDestroyed * 5;
+            }
         }
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            spriteBatch.Draw(Game1.Instance.Textures.Field, field, Color.White);
             spriteBatch.Draw(Game1.Instance.Textures.Result, result, Color.White);
-            // The text is centred on the panel using the smaller of the panel width and the text
-            // width, then nudged 16 px right, so an over-wide line starts at the panel's left edge
-            // plus 16.
-            spriteBatch.DrawString(Game1.Instance.Textures.XenGalaxy,
-                    "You traveled " + (int)Game1.Instance.Objects.Player.DistanceTravalled + " meters.",
-                    new Vector2(result.Center.X - Game1.Instance.Calculator.Min(
-                                Game1.Instance.Textures.Result.Width,
-                                Game1.Instance.Textures.XenGalaxy.MeasureString("You traveled " + (int)Game1.Instance.Objects.Player.DistanceTravalled + " meters.").X) / 2 + 16,
-                                result.Center.Y - 10),
-                    Color.White);
+            backToMenu.Draw(spriteBatch);
+            playAgain.Draw(spriteBatch);
 
-            PlayAgain.Draw(spriteBatch);
-            BackToMenu.Draw(spriteBatch);
+            spriteBatch.DrawString(Game1.Instance.Textures.XenGalaxy, "" + (int)distance + " m", new Vector2(750, 250), Color.White);
+            
+            if (distanceDone)
+                spriteBatch.DrawString(Game1.Instance.Textures.XenGalaxy, "" + (int)meteorsDestroyed + " X 5", 
+                    new Vector2(750, 300), Color.White);
+
+            if (distanceDone && meteorsDestroyedDone)
+                spriteBatch.DrawString(Game1.Instance.Textures.XenGalaxy24, "" + (int)totalPoints, new Vector2(750, 415), Color.White);
+
         }
     }
 }
