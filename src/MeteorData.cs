@@ -54,7 +54,7 @@ namespace mightymeteors.Files
             // Rerolls until the lane differs from the last spawn, so consecutive meteors never
             // share a lane. This needs more than one lane to end.
             line = r.Next(0, 4);
-            while (line == Game1.Instance.Objects.PreviousLine)
+            while (line == prevLine)
                 line = r.Next(0, 4);
 
             // Next's upper bound is exclusive, hence +1 to include maxStrength.
