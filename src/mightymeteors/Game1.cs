@@ -226,14 +226,20 @@ namespace mightymeteors
                 case GameState.postgame:
                     
                     mouseAndKeys.Update();
+                    // Reached only when the Draw after the button's release was skipped; the
+                    // session is cleared here too, or the run would go on with the dead player.
                     if (result.PlayAgain.GetsActivated == true)
                     {
+                        ClearSession();
                         MediaPlayer.Volume = 1;
                         MediaPlayer.Play(sounds.IngameMusic);
                         currentGameState = GameState.ingame;
                     }
                     if (result.BackToMenu.GetsActivated == true)
+                    {
+                        ClearSession();
                         currentGameState = GameState.menu;
+                    }
 
 
                     result.Update();
