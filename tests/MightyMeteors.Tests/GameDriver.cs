@@ -13,7 +13,7 @@ using mightymeteors;
 using mightymeteors.Files;
 using Xunit;
 
-// Game1 keeps one static instance and SDL is process-wide: one game at a time.
+// The games share one display and one pointer: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace MightyMeteors.Tests
@@ -36,7 +36,7 @@ namespace MightyMeteors.Tests
         public new Game1 Game => (Game1)base.Game;
         public Color[] Screen { get; private set; }
         public int Frames => frame;
-        public static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
+        public static readonly GameTime OneFrame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
 
         private GameDriver(Game1 game, Func<GameDriver, bool>[] steps) : base(game)
         {

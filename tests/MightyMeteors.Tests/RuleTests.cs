@@ -59,14 +59,14 @@ namespace MightyMeteors.Tests
                 float Interval() => (float)Private(objects, "meteorSpawnInterval");
 
                 for (int i = 0; i < 1799; i++)
-                    objects.Update(Frame);
+                    objects.Update(OneFrame);
                 Assert.Equal((1, 4), Strengths());
-                objects.Update(Frame);
+                objects.Update(OneFrame);
                 Assert.Equal((2, 5), Strengths());
                 Assert.Equal(1 - 30 * 0.005f, Interval(), 3);
 
                 for (int i = 0; i < 3 * 1800; i++)
-                    objects.Update(Frame);
+                    objects.Update(OneFrame);
                 Assert.Equal((4, 7), Strengths());
                 Assert.InRange(Interval(), 0.49f, 0.5f);
             })]);
@@ -86,16 +86,16 @@ namespace MightyMeteors.Tests
 
                 // The line runs along (0.8, 0.6): m1 hands its 80 along it to m2 and keeps the
                 // part across it.
-                m1.Update(Frame);
+                m1.Update(OneFrame);
                 AssertNear(new Vector2(36, -48), m1.Velocity);
                 AssertNear(new Vector2(64, 48), m2.Velocity);
 
                 // Seen from m2 the pair already moves apart: no second exchange.
-                m2.Update(Frame);
+                m2.Update(OneFrame);
                 AssertNear(new Vector2(36, -48), m1.Velocity);
                 AssertNear(new Vector2(64, 48), m2.Velocity);
 
-                apart.Update(Frame);
+                apart.Update(OneFrame);
                 Assert.Equal(new Vector2(-100, 0), apart.Velocity);
             })]);
         }
