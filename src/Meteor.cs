@@ -304,10 +304,9 @@ namespace mightymeteors.Files
         {
             foreach (var l in Game1.Instance.Objects.PlayerLasers)
             {
-                // The laser's orientation is taken from the current mouse position, not from the
-                // laser's own velocity.
-                var MousePos = new Vector2(Mouse.GetState().X, Mouse.GetState().Y);
-                var normalVec = l.Position + l.Origin - MousePos;
+                // The laser's orientation is taken from its own velocity, set toward the cursor
+                // when it was fired.
+                var normalVec = -l.Velocity;
                 normalVec.Normalize();
                 var normalVec2 = Game1.Instance.Calculator.GetNormalVec(normalVec);
 

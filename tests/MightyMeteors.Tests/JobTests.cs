@@ -217,19 +217,23 @@ namespace MightyMeteors.Tests
         [Fact]
         public void J9_APlayerLaserDestroysAndCountsAMeteorAndAnEnergizedOneGrantsAShield()
         {
-            Meteor meteor = null;
+            Meteor meteor = null, beside = null;
             Play([StartRun(),
                 Do(d =>
                 {
                     meteor = d.AddMeteor(1, data => data.Energized && data.Line == 2);
                     meteor.Position.X = 700;
                     meteor.Velocity = Vector2.Zero;
+                    // 15 px above the laser's path, where the cursor goes once the shot is away
+                    beside = d.AddMeteor(1, data => !data.Energized);
+                    (beside.Position, beside.Velocity) = (new Vector2(345, 173), Vector2.Zero);
                 }),
-                Click(766, 373),
-                Until(d => !d.Game.Objects.Meteors.Contains(meteor)),
+                Click(766, 373), MoveMouse(412, 0),
+                Until(d => d.Game.Objects.Meteors.Count < 2),
                 Snap(),
                 Do(d =>
                 {
+                    Assert.Same(beside, Assert.Single(d.Game.Objects.Meteors));
                     Assert.Equal(1, d.Game.Objects.Player.meteorsDestroyed);
                     Assert.Single(d.Game.Objects.Player.Shields);
                     Assert.Equal(ShieldIconBlue, d.Pixel(430, 550));
