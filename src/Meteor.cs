@@ -321,8 +321,9 @@ namespace mightymeteors.Files
                     l.Position.Y + l.texture.Width * l.scalingX * -normalVec.Y +
                     l.texture.Height * l.scalingY * -normalVec2.Y); // Laser right low point
 
-                if (IsInsideCircle(point1) || IsInsideCircle(point2) || IsInsideCircle(point3) ||
-                    IsInsideCircle(point4))
+                // A laser spent on another meteor this frame is still in the list until the next.
+                if (l.isVisible && (IsInsideCircle(point1) || IsInsideCircle(point2) || IsInsideCircle(point3) ||
+                    IsInsideCircle(point4)))
                 {
                     l.isVisible = false;
                     isVisible = false;

@@ -151,15 +151,17 @@ namespace MightyMeteors.Tests
         {
             Play([StartRun(), Do(d =>
                 {
-                    // four energized meteors in one place, so that one laser hits them all
+                    // four energized meteors, one in each lane, each with a player laser in it
                     for (int i = 0; i < 4; i++)
                     {
-                        var meteor = d.AddMeteor(1, data => data.Energized && data.Line == 2);
+                        var meteor = d.AddMeteor(1, data => data.Energized && data.Line == i);
                         meteor.Position.X = 700;
                         meteor.Velocity = Vector2.Zero;
+                        d.Game.Objects.PlayerLasers.Add(new Laser(d.Game.Textures.LaserTexture, true)
+                            { Position = meteor.GetMidPoint(), Velocity = new Vector2(1, 0) });
                     }
                 }),
-                Click(766, 373), Until(d => d.Game.Objects.Meteors.Count == 0),
+                Until(d => d.Game.Objects.Meteors.Count == 0),
                 Do(d =>
                 {
                     Assert.Equal(4, d.Game.Objects.Player.meteorsDestroyed);
