@@ -134,9 +134,8 @@ namespace mightymeteors.Files
             // becomes 2.5 seconds.
             if (meteorTimer / 1000 >= meteorSpawnInterval * meteorMoreFactor)
             {
-                // The check is <=, so a spawn can still happen with 7 meteors present, making 8
-                // the most at once.
-                if (meteors.Count <= MAX_METEORS)
+                // No spawn while MAX_METEORS are present.
+                if (meteors.Count < MAX_METEORS)
                 {
                     meteorData = new MeteorData(previousLine, minStrength, maxStrength);
                     GetRightMeteorTexture();
