@@ -266,8 +266,8 @@ namespace mightymeteors.Files
             var dotProd = normal.X * line.X + normal.Y * line.Y;
 
             // Both meteors' velocities are updated here, and the pair is visited again from the
-            // other meteor's own update.
-            if (dotProd >= 0f - Scale.X)
+            // other meteor's own update; by then it moves apart, so it is not exchanged back.
+            if (dotProd >= 0f)
             {
                 var angle = (float) -Math.Atan2(m2.Position.Y - m1.Position.Y, m2.Position.X - m1.Position.X);
 
